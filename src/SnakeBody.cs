@@ -100,8 +100,8 @@ namespace Snake
             Next.DirectionChange = DirectionChange.None;
 
             // The key is direction + change * 4, which assumes four Direction values and
-            // DirectionChange values None=0, ToRight=1, ToLeft=2. For example, Right + 4 becomes
-            // Down and Right + 8 becomes Up. PaintTail and PaintBody rely on the same mapping.
+            // DirectionChange values None=0, ToLeft=1, ToRight=2. For example, Right + 4 becomes
+            // Up and Right + 8 becomes Down. PaintTail and PaintBody rely on the same mapping.
             switch ((int)Previous.Direction + (int)Previous.DirectionChange * 4)
             {
                 case (int)Direction.Up + 0:
