@@ -72,8 +72,8 @@ namespace Snake
         }
         private Item Snake_OnMove(int X, int Y)
         {
-            var text = Tiles.TileCheckItem(X, Y);
-            switch (text)
+            var item = Tiles.TileCheckItem(X, Y);
+            switch (item)
             {
                 case Item.Nothing:
                     this.MoveCount++;
@@ -107,7 +107,7 @@ namespace Snake
             }
             // The value is returned to SnakeBody.Move, which decides whether the snake grows or
             // dies.
-            return text;
+            return item;
         }
         private void MoveSnake(object sender, EventArgs e)
         {
