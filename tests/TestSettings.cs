@@ -14,12 +14,12 @@ namespace Snake.Tests
         /// <summary>
         /// Writes settings.xml into a new folder and returns the folder.
         /// </summary>
-        public static string Write(int width, int height, int headX, int headY, int length, int speed = 20)
+        public static string Write(int width, int height, int headX, int headY, int length)
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "settings.xml"),
-                "<Settings><Width>" + width + "</Width><Height>" + height + "</Height><Speed>" + speed + "</Speed>"
+                "<Settings><Width>" + width + "</Width><Height>" + height + "</Height><Speed>20</Speed>"
                 + "<StartHead X='" + headX + "' Y='" + headY + "' /><StartDirection>Right</StartDirection>"
                 + "<StartLength>" + length + "</StartLength><FloorColor>Black</FloorColor><SnakeColor>Green</SnakeColor>"
                 + "<SnakeEyesColor>Yellow</SnakeEyesColor><WallColor>Gray</WallColor><FoodColor>Red</FoodColor>"
